@@ -4,11 +4,20 @@ using InputInterceptorNS;
 
 namespace BRIDATEC.MVVM.Services;
 
-public partial class InputService(GameService gameService) : ObservableObject
+public partial class InputService : ObservableObject
 {
-    public bool IsDriverInstalled { get; } = InputInterceptor.CheckDriverInstalled();
+    private readonly GameService _gameService;
 
-    public bool IsInitialized { get; } = InputInterceptor.CheckDriverInstalled() && InputInterceptor.Initialize();
+    public InputService(GameService gameService)
+    {
+        _gameService = gameService;
+        IsDriverInstalled = InputInterceptor.CheckDriverInstalled();
+        IsInitialized = IsDriverInstalled && InputInterceptor.Initialize();
+    }
+
+    public bool IsDriverInstalled { get; }
+
+    public bool IsInitialized { get; }
 
     [ObservableProperty] private MouseHook? mouseHook;
     [ObservableProperty] private KeyboardHook? keyboardHook;
@@ -18,8 +27,8 @@ public partial class InputService(GameService gameService) : ObservableObject
 
     public void SetEmulatorWindowForeground()
     {
-        if (gameService.SelectedGame != null)
-            SetForegroundWindow(gameService.SelectedGame.MainWindowHandle);
+        if (_gameService.SelectedGame != null)
+            SetForegroundWindow(_gameService.SelectedGame.MainWindowHandle);
     }
 
     public void Click(System.Drawing.Point point)
