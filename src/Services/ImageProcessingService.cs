@@ -117,11 +117,17 @@ public partial class ImageProcessingService(ScreenCaptureService screenCaptureSe
                         }
                         if (maskMaxWhite < 255)
                         {
-                            Cv2.Threshold(gray, mask, 0, maskMaxWhite, ThresholdTypes.Binary);
+                            Cv2.Threshold(gray, gray, maskMaxWhite, 255, ThresholdTypes.BinaryInv);
+                            Cv2.BitwiseAnd(maskMinBlack > 0 ? mask : gray, gray, mask);
                         }
-                        // The mask is built from the template's grayscale. Pixels where the mask
-                        // is zero are left out of the score.
+                        // The mask is built from the template's grayscale: it keeps the pixels above
+                        // maskMinBlack and up to maskMaxWhite. Pixels where the mask is zero are left
+                        // out of the score.
                         Cv2.MatchTemplate(imgBW, res, resThreshold, TemplateMatchModes.CCoeffNormed, mask);
+                        // With a mask, a flat screen region divides by zero and scores NaN or infinity.
+                        // Such scores count as no match; a real score exceeds 1 only by rounding.
+                        Cv2.PatchNaNs(resThreshold);
+                        Cv2.Threshold(resThreshold, resThreshold, 1.125, 0, ThresholdTypes.TozeroInv);
                         gray.Dispose();
                         mask.Dispose();
                     }
@@ -155,7 +161,8 @@ public partial class ImageProcessingService(ScreenCaptureService screenCaptureSe
                                 break;
                             }
                             multiMaxLoc.Add(maxLoc);
-                            Cv2.FloodFill(resThreshold, maxLoc, new Scalar(0));
+                            Cv2.FloodFill(resThreshold, maxLoc, new Scalar(0), out _, new Scalar(maxVal - threshold),
+                                new Scalar(0), FloodFillFlags.Link4 | FloodFillFlags.FixedRange);
                         }
 
                         if (selectRandomMatch)
@@ -287,8 +294,8 @@ public partial class ImageProcessingService(ScreenCaptureService screenCaptureSe
             _screenCaptureService.UpdatePicture();
             // The default bar region is 136 by 6 pixels, spanning 75..211 and 681..687.
             var area = new[] { posLeft, posTop, posRight, posBottom };
-            var img = BitmapConverter.ToMat(_screenCaptureService.Picture);
-            var newImg = new Mat(img, new Rect(new Point(area[0], area[1]),
+            using var img = BitmapConverter.ToMat(_screenCaptureService.Picture);
+            using var newImg = new Mat(img, new Rect(new Point(area[0], area[1]),
                 new OpenCvSharp.Size(area[2] - area[0], area[3] - area[1])));
             img.Dispose();
             var newImgGray = new Mat();
