@@ -17,6 +17,7 @@ public partial class MainViewModel : ViewModel
 {
 
     private Task task;
+    private object locker = new object();
 
 	#region ObservableProperties
 
@@ -85,9 +86,13 @@ public partial class MainViewModel : ViewModel
             return;
         }
 
-        if (CancellationService.BotIsRunning)
-            return;
-        CancellationService.BotIsRunning = true;
+        // The hotkey runs this on another thread than the button, so the check and the set are one step.
+        lock (locker)
+        {
+            if (CancellationService.BotIsRunning)
+                return;
+            CancellationService.BotIsRunning = true;
+        }
 
 		CancellationService.NeedToStop = false;
 		CancellationService.NeedToPause = false;
@@ -120,6 +125,7 @@ public partial class MainViewModel : ViewModel
                 else
                 {
                     LogService.Log = "Game is not running";
+                    return;
                 }
             }
                 
@@ -131,7 +137,7 @@ public partial class MainViewModel : ViewModel
         }
         catch
         {
-            // ignored
+            LogService.Log = "Run error";
         }
 		finally
 		{
@@ -272,7 +278,8 @@ public partial class MainViewModel : ViewModel
 				}
 				catch
 				{
-					//ignore
+					LogService.Log = "Update launch error";
+					return;
 				}
 
 				LogService.Log = "Closing the application";
