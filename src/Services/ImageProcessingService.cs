@@ -1,6 +1,5 @@
 using System.Collections.ObjectModel;
 using System.Drawing;
-using System.Runtime.CompilerServices;
 using CommunityToolkit.Mvvm.ComponentModel;
 using OpenCvSharp;
 using OpenCvSharp.Extensions;
@@ -98,19 +97,19 @@ public partial class ImageProcessingService(ScreenCaptureService screenCaptureSe
                     // throws, and the catch below returns false with Result still false.
                     using var newImg = new Mat(img, new Rect(new Point(area[0], area[1]),
                         new OpenCvSharp.Size(area[2] - area[0], area[3] - area[1])));
-                    var imgBW = new Mat();
+                    var imgRgb = new Mat();
                     using var imgpattern = BitmapConverter.ToMat(imageTemplate);
-                    var res = new Mat();
+                    var patternRgb = new Mat();
                     var resThreshold = new Mat();
                     // The screen region and the template get the same conversion, so their channel
                     // order stays matched for comparison.
-                    Cv2.CvtColor(newImg, imgBW, ColorConversionCodes.BGR2RGB);
-                    Cv2.CvtColor(imgpattern, res, ColorConversionCodes.BGR2RGB);
+                    Cv2.CvtColor(newImg, imgRgb, ColorConversionCodes.BGR2RGB);
+                    Cv2.CvtColor(imgpattern, patternRgb, ColorConversionCodes.BGR2RGB);
                     if (maskMinBlack > 0 || maskMaxWhite<255)
                     {
                         var gray = new Mat();
                         var mask = new Mat();
-                        Cv2.CvtColor(res, gray, ColorConversionCodes.RGB2GRAY);
+                        Cv2.CvtColor(patternRgb, gray, ColorConversionCodes.RGB2GRAY);
                         if (maskMinBlack > 0)
                         {
                             Cv2.Threshold(gray, mask, maskMinBlack, 255, ThresholdTypes.Binary);
@@ -123,7 +122,7 @@ public partial class ImageProcessingService(ScreenCaptureService screenCaptureSe
                         // The mask is built from the template's grayscale: it keeps the pixels above
                         // maskMinBlack and up to maskMaxWhite. Pixels where the mask is zero are left
                         // out of the score.
-                        Cv2.MatchTemplate(imgBW, res, resThreshold, TemplateMatchModes.CCoeffNormed, mask);
+                        Cv2.MatchTemplate(imgRgb, patternRgb, resThreshold, TemplateMatchModes.CCoeffNormed, mask);
                         // With a mask, a flat screen region divides by zero and scores NaN or infinity.
                         // Such scores count as no match; a real score exceeds 1 only by rounding.
                         Cv2.PatchNaNs(resThreshold);
@@ -133,10 +132,10 @@ public partial class ImageProcessingService(ScreenCaptureService screenCaptureSe
                     }
                     else
                     {
-                        Cv2.MatchTemplate(imgBW, res, resThreshold, TemplateMatchModes.CCoeffNormed);
+                        Cv2.MatchTemplate(imgRgb, patternRgb, resThreshold, TemplateMatchModes.CCoeffNormed);
                     }
 
-                    imgBW.Dispose();
+                    imgRgb.Dispose();
                     // ToZero keeps only scores strictly above threshold and zeroes the rest. The
                     // next line therefore counts candidate positions, not distinct objects.
                     Cv2.Threshold(resThreshold, resThreshold, threshold, 255, ThresholdTypes.Tozero);
@@ -184,9 +183,9 @@ public partial class ImageProcessingService(ScreenCaptureService screenCaptureSe
                         // This picks a random point inside the middle half of the template box, in
                         // full-screen coordinates. Example: a 40x20 template matched at (100,50)
                         // in an area starting at (640,0) gives x in [750,770) and y in [55,65).
-                        var x1 = rnd.Next(item.X + area[0]+ res.Width/4, item.X + area[0] + res.Width-res.Width/4);
-                        var x2 = rnd.Next(item.Y + area[1]+ res.Height/4, item.Y + area[1] + res.Height-res.Height/4);
-                        FoundMultiCoords.Add(new System.Drawing.Point(x1, x2));
+                        var x = rnd.Next(item.X + area[0]+ patternRgb.Width/4, item.X + area[0] + patternRgb.Width-patternRgb.Width/4);
+                        var y = rnd.Next(item.Y + area[1]+ patternRgb.Height/4, item.Y + area[1] + patternRgb.Height-patternRgb.Height/4);
+                        FoundMultiCoords.Add(new System.Drawing.Point(x, y));
                     }
                     FindImageMinVal = minVal;
                     FindImageMaxVal = maxVal;
@@ -211,16 +210,11 @@ public partial class ImageProcessingService(ScreenCaptureService screenCaptureSe
 
                     if (match)
                     {
-                        var matchLoc = maxLoc;
-                        var x = rnd.Next(matchLoc.X + area[0]+ res.Width/4, matchLoc.X + area[0] + res.Width-res.Width/4);
-                        var y = rnd.Next(matchLoc.Y + area[1]+ res.Height/4, matchLoc.Y + area[1] + res.Height-res.Height/4);
+                        var x = rnd.Next(maxLoc.X + area[0]+ patternRgb.Width/4, maxLoc.X + area[0] + patternRgb.Width-patternRgb.Width/4);
+                        var y = rnd.Next(maxLoc.Y + area[1]+ patternRgb.Height/4, maxLoc.Y + area[1] + patternRgb.Height-patternRgb.Height/4);
                         FoundCoords = new System.Drawing.Point(x, y);
-                        var lt1 = matchLoc.X + area[0];
-                        var lt2 = matchLoc.Y + area[1];
-                        FoundCoordsLT = new System.Drawing.Point(lt1, lt2);
-                        var rb1 = matchLoc.X + area[0] + res.Width;
-                        var rb2 = matchLoc.Y + area[1] + res.Height;
-                        FoundCoordsRB = new System.Drawing.Point(rb1, rb2);
+                        FoundCoordsLT = new System.Drawing.Point(maxLoc.X + area[0], maxLoc.Y + area[1]);
+                        FoundCoordsRB = new System.Drawing.Point(maxLoc.X + area[0] + patternRgb.Width, maxLoc.Y + area[1] + patternRgb.Height);
                     }
                     else
                     {
@@ -231,7 +225,7 @@ public partial class ImageProcessingService(ScreenCaptureService screenCaptureSe
                         FoundCoordsRB = new System.Drawing.Point(0, 0);
                     }
 
-                    res.Dispose();
+                    patternRgb.Dispose();
                     if (match)
                     {
                         Result = true;
@@ -264,13 +258,13 @@ public partial class ImageProcessingService(ScreenCaptureService screenCaptureSe
     /// A zero argument means "use the default". A caller therefore cannot ask for a real 0. For
     /// example, posLeft = 0 becomes 75.
     /// </summary>
-    public void HPPercent(double treshhold = 0, int posLeft=0, int posTop=0, int posRight=0, int posBottom=0, nint hWnd = 0)
+    public void HPPercent(double threshold = 0, int posLeft=0, int posTop=0, int posRight=0, int posBottom=0, nint hWnd = 0)
     {
         try
         {
-            if (treshhold == 0)
+            if (threshold == 0)
             {
-                treshhold = 45;
+                threshold = 45;
             }
 
             if (posLeft == 0)
@@ -301,15 +295,14 @@ public partial class ImageProcessingService(ScreenCaptureService screenCaptureSe
             var newImgGray = new Mat();
             Cv2.CvtColor(newImg, newImgGray, ColorConversionCodes.RGB2GRAY);
             newImg.Dispose();
-            // Pixels brighter than treshhold become 255, and the rest become 0.
-            Cv2.Threshold(newImgGray, newImgGray, treshhold, 255, ThresholdTypes.Binary);
+            // Pixels brighter than threshold become 255, and the rest become 0.
+            Cv2.Threshold(newImgGray, newImgGray, threshold, 255, ThresholdTypes.Binary);
             int numPoints = newImgGray.Cols * newImgGray.Rows;
-            var blackPoints = Cv2.CountNonZero(newImgGray);
+            var brightPoints = Cv2.CountNonZero(newImgGray);
             newImgGray.Dispose();
             // This is the share of bright pixels, truncated to a whole percent. Example: 408 of
             // 816 pixels gives 50.
-            var res = (int)((blackPoints / (double)numPoints) * 100);
-            _logService.HpPercent = res;
+            _logService.HpPercent = (int)((brightPoints / (double)numPoints) * 100);
         }
         catch
         {
