@@ -22,8 +22,8 @@ public partial class DailySettingsItemViewModel : Core.ViewModel
         _navigationService = navigationService;
         // BotAction is fixed at construction from DailySettingsViewModel.SelectedAction, so that
         // must be set before navigating here.
-        DailySettingsViewModel dailyActionsViewModel = App.Current.Services.GetRequiredService<DailySettingsViewModel>();
-        BotAction = dailyActionsViewModel.SelectedAction;
+        DailySettingsViewModel dailySettingsViewModel = App.Current.Services.GetRequiredService<DailySettingsViewModel>();
+        BotAction = dailySettingsViewModel.SelectedAction;
     }
 
     [RelayCommand]

@@ -1,7 +1,5 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
-using System.Windows.Controls;
-using System.Windows;
 using BRIDATEC.Core;
 using BRIDATEC.MVVM.Services;
 
@@ -24,12 +22,12 @@ public partial class MainSettingsViewModel : ViewModel
 	[ObservableProperty]
 	private InputService inputService;
 
-	public MainSettingsViewModel(GameService gameService, ProfileService profileServise, CancellationService cancellationService, InputService inputService)
+	public MainSettingsViewModel(GameService gameService, ProfileService profileService, CancellationService cancellationService, InputService inputService)
 	{
 		// Assigns the backing fields directly, skipping the generated setters, so no change
 		// notifications fire during construction.
 		this.gameService = gameService;
-		this.profileService = profileServise;
+		this.profileService = profileService;
 		this.cancellationService = cancellationService;
 		this.inputService = inputService;
 	}

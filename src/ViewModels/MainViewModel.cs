@@ -42,7 +42,7 @@ public partial class MainViewModel : ViewModel
 
     #endregion ObservableProperties
     public MainViewModel(LogService logService, NavigationService navigationService, GameService gameService, InputService inputService,
-        CancellationService cancellationService, UserService userService, ProfileService profileServise)
+        CancellationService cancellationService, UserService userService, ProfileService profileService)
     {
         NavigationService = navigationService;
         GameService = gameService;
@@ -50,7 +50,7 @@ public partial class MainViewModel : ViewModel
         this.cancellationService = cancellationService;
         InputService = inputService;
         UserService = userService;
-        profileService = profileServise;
+        this.profileService = profileService;
 
         if (InputService.IsInitialized)
         {
@@ -263,7 +263,7 @@ public partial class MainViewModel : ViewModel
 				LogService.Log = "Preparing for the download";
 				using WebClient webClient = new();
 				string tempPath = Path.GetTempPath();
-				string fileName = $"CyleTix_{"nc".ToUpper()}_Bot_{UserService.User.StandartFileVersion.Replace(".", "_")}.exe";
+				string fileName = $"CyleTix_NC_Bot_{UserService.User.StandartFileVersion.Replace(".", "_")}.exe";
 
 				LogService.Log = "Downloading";
 				webClient.DownloadFile($"https://cyletix.example/files/{fileName}", Path.Combine(tempPath, fileName));
